@@ -112,7 +112,6 @@ namespace ASP {
 
 namespace __ASP {
     [System.Runtime.CompilerServices.CompilerGlobalScopeAttribute()]
-    [System.Runtime.CompilerServices.FileLevelControlBuilderAttribute(typeof(global::System.Web.UI.EmptyControlBuilder))]
     internal class FastObjectFactory_app_web_iwojnmn_ {
         
         private FastObjectFactory_app_web_iwojnmn_() {

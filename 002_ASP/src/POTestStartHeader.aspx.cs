@@ -483,134 +483,14 @@ namespace __ASP
         {
         }
         
-        private static System.Object Create_ASP_sites3_tqgrouplist_aspx()
-        { 
-            return (object)(new ASP.sites3_tqgrouplist_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_exammgr_aspx()
-        { 
-            return (object)(new ASP.sites3_exammgr_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_changepassword2_aspx()
-        { 
-            return (object)(new ASP.sites3_changepassword2_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_stdviewtesthirory_aspx()
-        { 
-            return (object)(new ASP.sites3_stdviewtesthirory_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_warehousenewkey6_aspx()
-        { 
-            return (object)(new ASP.sites3_warehousenewkey6_aspx());
-        }
-        
         private static System.Object Create_ASP_sites3_processimagesupload_aspx()
         { 
             return (object)(new ASP.sites3_processimagesupload_aspx());
         }
         
-        private static System.Object Create_ASP_sites3_changenor_aspx()
-        { 
-            return (object)(new ASP.sites3_changenor_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_adminall_lecturer_aspx()
-        { 
-            return (object)(new ASP.sites3_adminall_lecturer_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_pbtestresultbackup_aspx()
-        { 
-            return (object)(new ASP.sites3_pbtestresultbackup_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_warehouseexportquestions_aspx()
-        { 
-            return (object)(new ASP.sites3_warehouseexportquestions_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_warehouseexportanswers_aspx()
-        { 
-            return (object)(new ASP.sites3_warehouseexportanswers_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_potestall_pbt_aspx()
-        { 
-            return (object)(new ASP.sites3_potestall_pbt_aspx());
-        }
-        
         private static System.Object Create_ASP_sites3_poteststartheader_aspx()
         { 
             return (object)(new ASP.sites3_poteststartheader_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_reqformatlist_aspx()
-        { 
-            return (object)(new ASP.sites3_reqformatlist_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_qformatlist_aspx()
-        { 
-            return (object)(new ASP.sites3_qformatlist_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_adminmain_aspx()
-        { 
-            return (object)(new ASP.sites3_adminmain_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_potestpunishment_aspx()
-        { 
-            return (object)(new ASP.sites3_potestpunishment_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_printtq_aspx()
-        { 
-            return (object)(new ASP.sites3_printtq_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_removevideo_aspx()
-        { 
-            return (object)(new ASP.sites3_removevideo_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_renamechapter_aspx()
-        { 
-            return (object)(new ASP.sites3_renamechapter_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_warehouseqanswereditor_aspx()
-        { 
-            return (object)(new ASP.sites3_warehouseqanswereditor_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_warehousedel_aspx()
-        { 
-            return (object)(new ASP.sites3_warehousedel_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_potestmonitordirect_aspx()
-        { 
-            return (object)(new ASP.sites3_potestmonitordirect_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_warehousedoor_aspx()
-        { 
-            return (object)(new ASP.sites3_warehousedoor_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_renametqgroup_aspx()
-        { 
-            return (object)(new ASP.sites3_renametqgroup_aspx());
-        }
-        
-        private static System.Object Create_ASP_sites3_adminmenu_aspx()
-        { 
-            return (object)(new ASP.sites3_adminmenu_aspx());
         }
     }
 }

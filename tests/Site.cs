@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Web.Hosting;
+
+namespace Tests
+{
+    /// <summary>
+    /// A copy of the site with its own settings and database, served in its own application domain
+    /// behind the licence check.
+    /// </summary>
+    public class Site : IDisposable
+    {
+        public readonly string Root;
+        private readonly SiteHost host;
+
+        public Site() : this(true) { }
+
+        /// <param name="settings">web.config settings that differ, as key=value.</param>
+        protected Site(bool licensed, params string[] settings)
+        {
+            string source = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(source, "site", "web.config"))) source = Path.GetDirectoryName(source.TrimEnd('/'));
+            source = Path.Combine(source, "site");
+            Root = Path.Combine(Path.GetTempPath(), "site-" + Guid.NewGuid().ToString("N"));
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories)) {
+                string target = Root + file.Substring(source.Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            File.Copy(typeof(Site).Assembly.Location, Path.Combine(Root, "bin", "Tests.dll"));
+            string config = Path.Combine(Root, "web.config");
+            string text = File.ReadAllText(config);
+            foreach (string setting in settings) {
+                string[] pair = setting.Split('=');
+                text = Regex.Replace(text, "key=\"" + pair[0] + "\" value=\"[^\"]*\"", "key=\"" + pair[0] + "\" value=\"" + pair[1] + "\"");
+            }
+            File.WriteAllText(config, text);
+            host = (SiteHost)ApplicationHost.CreateApplicationHost(typeof(SiteHost), "/", Root);
+            if (licensed) host.GrantLicence();
+        }
+
+        public Answer Get(string url, string cookie = null)
+        {
+            return Send(url, cookie, null, null);
+        }
+
+        public Answer Send(string url, string cookie, string contentType, byte[] body)
+        {
+            string[] parts = url.TrimStart('/').Split(new[] { '?' }, 2);
+            return host.Process(parts[0], parts.Length > 1 ? parts[1] : "", cookie, contentType, body);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Root, true);
+        }
+    }
+}
+
+namespace Tests
+{
+    /// <summary>The site with no licence granted, as it ships.</summary>
+    public class UnlicensedSite : Site
+    {
+        public UnlicensedSite() : base(false) { }
+    }
+
+    /// <summary>The site that shows candidates their marks.</summary>
+    public class MarksShownSite : Site
+    {
+        public MarksShownSite() : base(true, "showMarkToTester=1") { }
+    }
+}
