@@ -7,6 +7,7 @@ port=${PORT:-8080}
 fastcgi=127.0.0.1:$((port + 1))
 dotnet build App_Web.csproj
 site=$PWD/site
+[ -f "$site/App_Data/exam.db" ] || sqlite3 "$site/App_Data/exam.db" < "$site/App_Data/schema.sql"
 run=$(mktemp -d)
 cat > "$run/nginx.conf" <<CONF
 daemon off;
@@ -27,7 +28,6 @@ http {
     }
 }
 CONF
-export MONO_IOMAP=all
 fastcgi-mono-server4 /applications=/:"$site" /socket=tcp:$fastcgi &
 nginx -c "$run/nginx.conf" &
 trap 'kill $(jobs -p) 2>/dev/null; rm -rf "$run"' EXIT

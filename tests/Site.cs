@@ -1,13 +1,15 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Web.Hosting;
+using Mono.Data.Sqlite;
 
 namespace Tests
 {
     /// <summary>
-    /// A copy of the site with its own settings and database, served in its own application domain
-    /// behind the licence check.
+    /// A copy of the site with its own settings and database (made from the schema), served in its
+    /// own application domain behind the licence check.
     /// </summary>
     public class Site : IDisposable
     {
@@ -36,8 +38,33 @@ namespace Tests
                 text = Regex.Replace(text, "key=\"" + pair[0] + "\" value=\"[^\"]*\"", "key=\"" + pair[0] + "\" value=\"" + pair[1] + "\"");
             }
             File.WriteAllText(config, text);
+            Query(File.ReadAllText(Path.Combine(Root, "App_Data", "schema.sql")));
             host = (SiteHost)ApplicationHost.CreateApplicationHost(typeof(SiteHost), "/", Root);
             if (licensed) host.GrantLicence();
+        }
+
+        /// <summary>
+        /// Runs SQL on the site's database, its values bound as @p0, @p1, ...
+        /// </summary>
+        public DataTable Query(string sql, params object[] values)
+        {
+            using (SqliteConnection db = new SqliteConnection("Data Source=" + Path.Combine(Root, "App_Data", "exam.db")))
+            using (SqliteCommand command = db.CreateCommand()) {
+                db.Open();
+                command.CommandText = sql;
+                for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
+                DataTable table = new DataTable();
+                table.Load(command.ExecuteReader());
+                return table;
+            }
+        }
+
+        /// <summary>
+        /// Signs in through the sign-in stand-in with the session values given; returns the cookie.
+        /// </summary>
+        public string SignIn(string sessionValues)
+        {
+            return Get("/Sites3/sto.aspx?" + sessionValues).Headers["Set-Cookie"].Split(';')[0];
         }
 
         public Answer Get(string url, string cookie = null)
@@ -70,5 +97,14 @@ namespace Tests
     public class MarksShownSite : Site
     {
         public MarksShownSite() : base(true, "showMarkToTester=1") { }
+    }
+}
+
+namespace Tests
+{
+    /// <summary>The site with the question-bank manager's tabs and buttons.</summary>
+    public class QbManagerSite : Site
+    {
+        public QbManagerSite() : base(true, "qbManager=1") { }
     }
 }

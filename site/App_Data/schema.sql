@@ -1,0 +1,20 @@
+-- The tables and columns the pages read and write (T-SQL that SQLite also takes).
+create table PaperBasedTest (pbt_id int primary key, subj_id int, pbt_description nvarchar(255), pbt_date datetime, pbt_session int, pbt_locked int not null default 0, pbt_NOR int not null default 1, pbt_customSBHeader int not null default 0, pbt_customSBFooter int not null default 0, pbt_customTSHeader int not null default 0, pbt_customTSFooter int not null default 0);
+create table TestRoomSettings (pbt_id int, room_sn int, room_location nvarchar(255), room_secretKey nvarchar(50));
+create table PBT_Tester (pbt_id int, std_id int, test_room int, tester_sn int, pb_TQID int, answerOfTester ntext, answer_sheet ntext, ta_orgMark float, punishment_id int, time_left int not null default 0, n_login int, test_part_id int, test_part_time_left int);
+create table Punishment (punishment_id int primary key, mark_substractionType int, mark_substractionAmount float);
+create table PB_TQ (pb_TQID int primary key, tq_id int, answerString ntext, markString ntext);
+create table PB_TQ_Question (pb_TQID int, question_id int, display_order int, permutation nvarchar(255));
+create table PB_TQ_QGroup (pb_TQID int, qgroup_id int, display_order int);
+create table Student (std_id int primary key, std_firstName nvarchar(50), std_lastName nvarchar(100), std_userName nvarchar(50), std_dob nvarchar(20), std_gender nvarchar(10), std_cid nvarchar(20), std_occupation nvarchar(100), std_jobTitle nvarchar(100));
+create table Subject (subj_id int primary key, subj_name nvarchar(255), subj_markConversionRule nvarchar(255), subj_catRule nvarchar(255));
+create table News (news_id int primary key, news_title nvarchar(255), news_content ntext);
+create table TestQuestion (tq_id int primary key);
+create table TQReqFormat (tq_id int, rf_id int, rfg_id int, rf_order int, rf_title nvarchar(255));
+create table TQReqFormatGroup (tq_id int, rfg_id int, rfg_order int, rfg_title nvarchar(255), rfg_selective int);
+create table TQQuestion (tq_id int, question_id int, qgroup_id int, rf_id int, question_type nvarchar(50), question_problem ntext, question_solution ntext, question_mix1 ntext, question_mix2 ntext, question_mix3 ntext, question_mix4 ntext, question_video nvarchar(255));
+create table TQQGroup (tq_id int, qgroup_id int, rf_id int, qgroup_text ntext, qgroup_img nvarchar(255));
+create table Question (question_id int primary key, question_problem ntext, question_solution ntext, question_mix1 ntext, question_mix2 ntext, question_mix3 ntext);
+create table QGroup (qgroup_id int primary key, qgroup_text ntext);
+create table ThesisAnswer (pbt_id int, std_id int, tq_id int, question_id int, question_sn int, ta_examiner1 int, ta_examiner2 int, ta_examiner3 int, ta_scored1 float, ta_scored2 float, ta_scored3 float, ta_locked int, ta_scored float, ta_textAnswer ntext, ta_videoAnswer nvarchar(255));
+create table Lecturer (lecturer_id int primary key, lecturer_realName nvarchar(100));
