@@ -26,6 +26,7 @@ namespace Tests
             source = Path.Combine(source, "site");
             Root = Path.Combine(Path.GetTempPath(), "site-" + Guid.NewGuid().ToString("N"));
             foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories)) {
+                if (file.EndsWith(".db")) continue; // the start command's database
                 string target = Root + file.Substring(source.Length);
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
                 File.Copy(file, target);
