@@ -14,20 +14,20 @@ namespace Tests
         }
 
         [Fact]
-        public void RendersTheKeyPromptWithItsScripts()
+        public void RendersTheKeyPromptWithItsScriptsAndTheHiddenPrintButton()
         {
             Answer answer = site.Get("/testmonitor/keypromt.aspx");
             Assert.Equal(200, answer.Status);
             Assert.Contains("Nhập mã giám sát: </font><input type=\"text\" id=\"mkey\"", answer.Body);
             Assert.Contains("function dokeyup(e)", answer.Body);
             Assert.Contains("/Sites3/POTestMonitorDirect.aspx?room_secretKey=", answer.Body);
+            Assert.Contains("<button onclick=\"printTestResult();\"  style=\"display:none;\">In kết quả thi</button>", answer.Body);
             Assert.EndsWith("</body></html>", answer.Body.TrimEnd());
         }
 
         [Fact]
-        public void PrintButtonIsHiddenUnlessMarksAreShown()
+        public void PrintButtonShowsWhenMarksAreShown()
         {
-            Assert.Contains("<button onclick=\"printTestResult();\"  style=\"display:none;\">In kết quả thi</button>", site.Get("/testmonitor/keypromt.aspx").Body);
             Assert.Contains("<button onclick=\"printTestResult();\" >In kết quả thi</button>", marksShown.Get("/testmonitor/keypromt.aspx").Body);
         }
 

@@ -61,7 +61,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LecturerSeesEachAnswerMarkedAndTheTotal()
+        public void LecturerSeesEachAnswerMarkedTheTotalAndTheAnswerSheet()
         {
             string body = site.Get("/Sites3/MatchingTest.aspx?pbt_id=41&std_id=100", site.Lecturer()).Body;
             Assert.Contains("<th>Câu</th><th>Đáp án</th><th>Điểm</th><th>Trả lời</th><th>Điểm đạt</th>", body);
@@ -76,6 +76,15 @@ namespace Tests
             Assert.Contains("mysas = \"M{a,a}\";", body);
             Assert.Contains("<select id=\"sl5_1\" style=\"width:200px;\" disabled=\"disabled\"><option value=''></option><option value='a'>a. táo</option>", body);
             Assert.EndsWith("<script type=\"text/javascript\" src=\"/js/lang/vi.js\"></script>\r\n</body></html>", body);
+            // Wildcards name where each stored answer is shown; a two-option question hides C and D.
+            body = Regex.Replace(body, "\\s+", " ");
+            Assert.Contains("<span id=\"span1a\" style=\"background-color:#FFFFFF;\"> m1</span>", body);
+            Assert.Contains("<span id=\"span1b\" style=\"background-color:#FFFFFF;\"> Cả C và A</span>", body);
+            Assert.Contains("<span id=\"span1c\" style=\"background-color:#FFFFFF;\"> sol</span>", body);
+            Assert.Contains("<span id=\"span2b\" style=\"background-color:#FFFFFF;\"> Đúng</span>", body);
+            Assert.Matches("<tr style=\"display:\"> <td valign=\"top\" align=\"center\"> <label id=\"label1d\">", body);
+            Assert.Matches("<tr style=\"display:none\"> <td valign=\"top\" align=\"center\"> <label id=\"label2c\">", body);
+            Assert.Matches("<tr style=\"display:none\"> <td valign=\"top\" align=\"center\"> <label id=\"label2d\">", body);
         }
 
         [Fact]
@@ -121,19 +130,6 @@ namespace Tests
             Assert.Contains("Thí sinh không thuộc phòng thi thầy (cô) đang giám sát.", site.Get("/Sites3/MatchingTest.aspx?pbt_id=41&std_id=100", otherRoom).Body);
             string sameRoom = site.SignIn("pbt_id=41&room=1&UniversityName=Truong Y&ProvinceName=Tinh Z");
             Assert.Contains("PHIẾU GHI NHẬN BÀI LÀM", site.Get("/Sites3/MatchingTest.aspx?pbt_id=41&std_id=100", sameRoom).Body);
-        }
-
-        [Fact]
-        public void AnswersShowWhereEachStoredAnswerLandsAndHideEmptyOptions()
-        {
-            string body = Regex.Replace(site.Get("/Sites3/MatchingTest.aspx?pbt_id=41&std_id=100", site.Lecturer()).Body, "\\s+", " ");
-            Assert.Contains("<span id=\"span1a\" style=\"background-color:#FFFFFF;\"> m1</span>", body);
-            Assert.Contains("<span id=\"span1b\" style=\"background-color:#FFFFFF;\"> Cả C và A</span>", body);
-            Assert.Contains("<span id=\"span1c\" style=\"background-color:#FFFFFF;\"> sol</span>", body);
-            Assert.Contains("<span id=\"span2b\" style=\"background-color:#FFFFFF;\"> Đúng</span>", body);
-            Assert.Matches("<tr style=\"display:\"> <td valign=\"top\" align=\"center\"> <label id=\"label1d\">", body);
-            Assert.Matches("<tr style=\"display:none\"> <td valign=\"top\" align=\"center\"> <label id=\"label2c\">", body);
-            Assert.Matches("<tr style=\"display:none\"> <td valign=\"top\" align=\"center\"> <label id=\"label2d\">", body);
         }
     }
 }
