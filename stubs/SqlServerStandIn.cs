@@ -45,7 +45,7 @@ namespace SqlServerStandIn
     }
 
     /// <summary>
-    /// A command whose T-SQL text is turned into SQLite's when it runs.
+    /// A command whose T-SQL text is turned into SQLite's when it is set.
     /// </summary>
     public sealed class StandInCommand : DbCommand
     {
@@ -58,7 +58,9 @@ namespace SqlServerStandIn
             this.connection = connection;
         }
 
-        public override string CommandText { get; set; }
+        private string commandText;
+
+        public override string CommandText { get { return commandText; } set { commandText = value; inner.CommandText = ToSqlite(value); } }
         public override int CommandTimeout { get { return inner.CommandTimeout; } set { inner.CommandTimeout = value; } }
         public override CommandType CommandType { get { return inner.CommandType; } set { inner.CommandType = value; } }
         public override bool DesignTimeVisible { get { return false; } set { } }
@@ -70,23 +72,9 @@ namespace SqlServerStandIn
         public override void Prepare() { }
         protected override DbParameter CreateDbParameter() { return inner.CreateParameter(); }
 
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
-        {
-            inner.CommandText = ToSqlite(CommandText);
-            return inner.ExecuteReader(behavior);
-        }
-
-        public override int ExecuteNonQuery()
-        {
-            inner.CommandText = ToSqlite(CommandText);
-            return inner.ExecuteNonQuery();
-        }
-
-        public override object ExecuteScalar()
-        {
-            inner.CommandText = ToSqlite(CommandText);
-            return inner.ExecuteScalar();
-        }
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) { return inner.ExecuteReader(behavior); }
+        public override int ExecuteNonQuery() { return inner.ExecuteNonQuery(); }
+        public override object ExecuteScalar() { return inner.ExecuteScalar(); }
 
         /// <summary>
         /// Turns the T-SQL forms SQLite lacks into its own: N'..' becomes '..', "select top n .."
