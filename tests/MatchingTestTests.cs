@@ -14,9 +14,9 @@ namespace Tests
         {
             Query("insert into Subject values (9, 'Văn', '', ''), (10, 'Sử', '0:t:c;', '0:4.99:Yếu;5:10:Đạt;')");
             Query("insert into PaperBasedTest (pbt_id, subj_id, pbt_description, pbt_date, pbt_session, pbt_customSBFooter) values (41, 9, 'Ca 41', '2026-12-13', 1, 0), (42, 10, 'Ca 42', '2026-12-13', 2, 2), (43, 9, 'Ca 43', '2026-12-14', 3, 0)");
-            Query("insert into News values (2, 'Cuối phiếu', '{diemquydoi}|{phanloai}|{diemgoc}/{diemtoida}'), (3, 'Đầu phiếu', '{TENCOQUAN}-{hotents}-{masots}-{cathi}-{phongthi}-{ngaythi}-{buoithi}-{monthi}-{dethi}')");
+            Query("insert into News values (2, 'Cuối phiếu', '{diemquydoi}|{phanloai}|{diemgoc}/{diemtoida}'), (3, 'Đầu phiếu', '{TENCOQUAN}-{hotents}-{masots}-{cathi}-{phongthi}-{ngaythi}-{buoithi}-{monthi}-{dethi}-{HOTENTS}')");
             Query("insert into Punishment values (1, 0, 10), (2, 1, 1)");
-            Query("insert into Student (std_id, std_firstName, std_lastName, std_userName) values (100, 'Lan', 'Đỗ Thị', 'sv100'), (101, 'Minh', 'Lý', 'sv101'), (102, 'Nam', 'Vũ', 'sv102'), (103, 'Sơn', 'Tô', 'sv103')");
+            Query("insert into Student (std_id, std_firstName, std_lastName, std_userName) values (100, 'Bình', 'Đỗ Thị', 'sv100'), (101, 'Minh', 'Lý', 'sv101'), (102, 'Nam', 'Vũ', 'sv102'), (103, 'Sơn', 'Tô', 'sv103')");
             Query("insert into PB_TQ values (500, 50, 'CBF{paris;pari}T{4}M{a,b}', '11F{2}T{3}M{1,2}')");
             Query("insert into ThesisAnswer (pbt_id, std_id, question_sn, ta_scored, ta_textAnswer) values (41, 100, 4, 2.5, 'Bức <thư>'), (42, 101, 4, 2.5, ''), (42, 102, 4, 2.5, ''), (42, 103, 4, 2.5, ''), (43, 100, 4, 2.5, '')");
             foreach (string tester in new[] { "41, 100, 1, null", "42, 101, 1, 1", "42, 102, 1, 2", "42, 103, 1, null", "43, 100, 1, null" }) {
@@ -101,7 +101,7 @@ namespace Tests
         {
             string body = site.Get("/Sites3/MatchingTest.aspx?pbt_id=43&std_id=100&sbh=3&sbf=0&tsh=3&tsf=0", site.Lecturer()).Body;
             Assert.Equal(new object[] { 3, 0, 3, 0 }, site.Query("select pbt_customSBHeader, pbt_customSBFooter, pbt_customTSHeader, pbt_customTSFooter from PaperBasedTest where pbt_id = 43").Rows[0].ItemArray);
-            Assert.Equal(2, Regex.Matches(body, "<div>TRUONG Y-Đỗ Thị Lan-sv100-Ca 43-1-14/12/2026-Tối-Văn-500</div>").Count);
+            Assert.Equal(2, Regex.Matches(body, "<div>TRUONG Y-Đỗ Thị Bình-sv100-Ca 43-1-14/12/2026-Tối-Văn-500-ĐỖ THỊ BÌNH</div>").Count);
             Assert.Contains("<option value=\"3\" selected>", body);
             Assert.Contains("<tr><td>Cuối phiếu chấm điểm: </td><td><select name=\"sbf\"", body);
             Assert.Contains("<input type=\"hidden\" name=\"pbt_id\" value=\"43\" />", body);
