@@ -22,6 +22,7 @@ namespace Tests
             foreach (string tester in new[] { "41, 100, 1, null", "42, 101, 1, 1", "42, 102, 1, 2", "42, 103, 1, null", "43, 100, 1, null" }) {
                 Query("insert into PBT_Tester (pbt_id, std_id, test_room, punishment_id, tester_sn, pb_TQID, answerOfTester) values (" + tester + ", 1, 500, @p0)", "CAF{ Paris }T{4}M{a,a}");
             }
+            Query("update PBT_Tester set answerOfTester = @p0 where pbt_id = 43", "CAF{ \"Paris\" }T{4}M{a,a}");
             Query("insert into TestQuestion values (50)");
             Query("insert into TQReqFormatGroup values (50, 1, 1, 'Khối 1', 0)");
             Query("insert into TQReqFormat values (50, 1, 1, 1, 'Phần 1')");
@@ -29,7 +30,7 @@ namespace Tests
                 new[] { "1", "QT_ONEFOURTH", "sol", "m1", "m2", "Cả {A} và {B}", "2413" },
                 new[] { "2", "QT_ONEFOURTH", "Đúng", "Sai", "&nbsp;", "", "2134" },
                 new[] { "3", "QT_THESIS", "{paris;pari}", "", "", "", "" },
-                new[] { "4", "QT_THESIS", "Bài luận", "", "", "", "" },
+                new[] { "4", "QT_THESIS", " ", "", "", "", "" },
                 new[] { "5", "QT_MATCHING", "Nối cột#####táo#####cam#####đỏ#####vàng", "2", "2", "", "1,2" },
             };
             foreach (string[] q in questions) {
@@ -72,6 +73,7 @@ namespace Tests
             Assert.Contains("PHIẾU CHẤM ĐIỂM", body);
             Assert.Contains("SelectAnswer(1,'C');SelectAnswer(2,'A');", body);
             Assert.Contains("document.getElementById(\"shortAnswer3\").value = \" Paris \";", body);
+            Assert.Contains("<pre id=\"textanswer4\"></pre>", body);
             Assert.Contains("document.getElementById(\"textanswer4\").innerHTML = \"Bức &lt;thư&gt;\";", body);
             Assert.Contains("mysas = \"M{a,a}\";", body);
             Assert.Contains("<select id=\"sl5_1\" style=\"width:200px;\" disabled=\"disabled\"><option value=''></option><option value='a'>a. táo</option>", body);
@@ -85,6 +87,8 @@ namespace Tests
             Assert.Matches("<tr style=\"display:\"> <td valign=\"top\" align=\"center\"> <label id=\"label1d\">", body);
             Assert.Matches("<tr style=\"display:none\"> <td valign=\"top\" align=\"center\"> <label id=\"label2c\">", body);
             Assert.Matches("<tr style=\"display:none\"> <td valign=\"top\" align=\"center\"> <label id=\"label2d\">", body);
+            // A fill-in answer with quotes stays inside its script string.
+            Assert.Contains("document.getElementById(\"shortAnswer3\").value = \" \\\"Paris\\\" \";", site.Get("/Sites3/MatchingTest.aspx?pbt_id=43&std_id=100", site.Lecturer()).Body);
         }
 
         [Fact]
@@ -121,6 +125,14 @@ namespace Tests
             string hidden = marksHidden.Get("/Sites3/MatchingTest.aspx?pbt_id=41&std_id=100", marksHidden.SignIn("std_id=100")).Body;
             Assert.Contains("Truy cập không được phép.", hidden);
             Assert.DoesNotContain("Điểm", hidden);
+        }
+
+        [Fact]
+        public void VisitorWithoutSessionIsRefused()
+        {
+            string body = site.Get("/Sites3/MatchingTest.aspx?pbt_id=41&std_id=100").Body;
+            Assert.Contains("Truy cập không được phép.", body);
+            Assert.DoesNotContain("Điểm", body);
         }
 
         [Fact]

@@ -96,7 +96,7 @@ bool isStudent = Session["std_id"] != null && Session["std_id"].ToString() != ""
 bool isStudentInPlace = Session["pbt_id"] != null && Session["pbt_id"].ToString() != "" && Session["room"] != null && Session["room"].ToString() != "";
 
 if (!isLecturer) {
-	if (System.Configuration.ConfigurationManager.AppSettings["showMarkToTester"].ToString() != "1") {
+	if (System.Configuration.ConfigurationManager.AppSettings["showMarkToTester"].ToString() != "1" || (!isStudent && !isStudentInPlace)) {
 		Response.Write("Truy cập không được phép.");
 		Response.Write("</body></html>");
 		Response.End();
@@ -114,6 +114,11 @@ Owasp.Esapi.Codecs.HtmlCodec encoder = new Owasp.Esapi.Codecs.HtmlCodec();
 //================ Tim bai thi =================================================
 Jaldelor.DBCommon dbConn = new Jaldelor.DBCommon();
 System.Data.DataTable rs = dbConn.OpenRS("Select test_room, tester_sn, pb_TQID, answerOfTester, answer_sheet, ta_orgMark, (select mark_substractionType from Punishment where punishment_id = PBT_Tester.punishment_id) as mark_substractionType, (select mark_substractionAmount from Punishment where punishment_id = PBT_Tester.punishment_id) as mark_substractionAmount  from PBT_Tester where pbt_id=" + pbt_id + " and std_id=" + std_id);
+if (rs.Rows.Count == 0) {
+	Response.Write("Yêu cầu không hợp lệ.");
+	Response.Write("</body></html>");
+	Response.End();
+}
 
 string tester_sn = rs.Rows[0]["tester_sn"].ToString();
 string tq_id = rs.Rows[0]["pb_TQID"].ToString();
@@ -1048,7 +1053,7 @@ for (rfg_number = 0; rfg_number < rs_f.Rows.Count; rfg_number++) {
 						Response.Write("<br/>");
 						string subtypeoftq = rs.Rows[i]["question_solution"].ToString().ToLower().Replace("&nbsp;", "").Trim();
 						//{luôn luôn là dãy ký tự}
-						if (subtypeoftq[0] == '{' && subtypeoftq[subtypeoftq.Length - 1] == '}') {
+						if (subtypeoftq.StartsWith("{") && subtypeoftq.EndsWith("}")) {
 							Response.Write("<input type=\"text\" id=\"shortAnswer" + cursor.ToString() + "\" style=\"width:300px;\" disabled=\"disabled\"/>");
 						} else if (subtypeoftq == "[video]") { //hiển thị video
 							rs4 = dbConn.OpenRS("select ta_videoAnswer from ThesisAnswer where pbt_id = " + pbt_id + " and std_id = " + std_id + " and question_sn = " + cursor.ToString());
@@ -1318,10 +1323,10 @@ while (answerOfTester.Length > 0) {
 
 
 		Response.Write("document.getElementById(\"a" + total_matching_length.ToString() + "_precedence\").innerHTML = \"X\";");
-		Response.Write("document.getElementById(\"a" + total_matching_length.ToString() + "\").value = \"" + s2 + "\";");
+		Response.Write("document.getElementById(\"a" + total_matching_length.ToString() + "\").value = \"" + System.Web.HttpUtility.JavaScriptStringEncode(s2) + "\";");
 		Response.Write("document.getElementById(\"a" + total_matching_length.ToString() + "\").style.display = \"none\";");
 
-		Response.Write("document.getElementById(\"shortAnswer" + total_matching_length.ToString() + "\").value = \"" + s2.Substring(2, s2.Length - 3) + "\";");
+		Response.Write("document.getElementById(\"shortAnswer" + total_matching_length.ToString() + "\").value = \"" + System.Web.HttpUtility.JavaScriptStringEncode(s2.Substring(2, s2.Length - 3)) + "\";");
 		Response.Write("document.getElementById(\"shortAnswer" + total_matching_length.ToString() + "\").style.background=\"#fffd00\";");
 
 

@@ -148,6 +148,12 @@ HtmlCodec hc = new HtmlCodec();
 Jaldelor.DBCommon dbCommon = new Jaldelor.DBCommon();
 
 DataTable dtPBT = dbCommon.OpenRS("SELECT * FROM PaperBasedTest Where pbt_id = " + pbtID_request);
+if (dtPBT.Rows.Count == 0)
+{
+    Response.Write("Yêu cầu không hợp lệ.");
+    Response.Write("</body></html>");
+    Response.End();
+}
 
 string pbtDescription = hc.Encode(dtPBT.Rows[0]["pbt_description"].ToString());
 string pbtDate = Jaldelor.JaldeloriTest.DateToString(dtPBT.Rows[0]["pbt_date"].ToString());
@@ -173,7 +179,7 @@ this.WriteUTF8ResourceString(@__w, 58481, 259, false);
         #line 61 "D:\Dropbox\Dropbox\Projects\JaldeLor_iTest\Sites3\POTestRoomSettingsPrintView.aspx"
 string baseUrl = System.Web.HttpContext.Current.Request.Url.AbsoluteUri;
                
-                   string baseUrl2 = baseUrl.Split(new string[]{"/Sites3/POTestRoomSettingsPrintView.aspx"}, StringSplitOptions.RemoveEmptyEntries)[0]; 
+                   string baseUrl2 = System.Text.RegularExpressions.Regex.Split(baseUrl, "/Sites3/POTestRoomSettingsPrintView\\.aspx", System.Text.RegularExpressions.RegexOptions.IgnoreCase)[0]; 
                
 
         #line default
