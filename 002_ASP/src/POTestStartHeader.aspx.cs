@@ -85,6 +85,11 @@ curiOpton = "1";
 Owasp.Esapi.Codecs.HtmlCodec codec = new Owasp.Esapi.Codecs.HtmlCodec();
 Jaldelor.DBCommon db = new Jaldelor.DBCommon();
 System.Data.DataTable dtPBT = db.OpenRS("SELECT * FROM PaperBasedTest Where pbt_id = " + pbtid);
+if (dtPBT.Rows.Count == 0) {
+Response.Write("Yêu cầu không hợp lệ.");
+Response.Write("</body></html>");
+Response.End();
+}
 
              __w.Write("\r\n\r\n    <table width=\"100%\"  border=\"0\" cellspacing=\"1\" cellpadding=\"1\" ");
  if (dtPBT.Rows[0]["pbt_locked"].ToString() == "0") {
@@ -433,7 +438,7 @@ for (i = 0; i < Request.Files.Count; i++) {
         string filename = Request.Files[i].FileName;
         string[] arrTmp1 = filename.Split((new char[]{ '.' }), System.StringSplitOptions.RemoveEmptyEntries);
         if ("png,gif,bmp,jpg,jpeg".IndexOf((arrTmp1[arrTmp1.Length - 1]).ToLower()) >= 0) {
-            string[] arrTmp2 = new string[]{ System.DateTime.Now.Year.ToString(), System.DateTime.Now.Month.ToString(), System.DateTime.Now.Day.ToString(), System.DateTime.Now.Hour.ToString(), System.DateTime.Now.Minute.ToString(), System.DateTime.Now.Second.ToString(), i.ToString(), ".", arrTmp1[arrTmp1.Length - 1] };
+            string[] arrTmp2 = new string[]{ System.DateTime.Now.Year.ToString(), System.DateTime.Now.Month.ToString("00"), System.DateTime.Now.Day.ToString("00"), System.DateTime.Now.Hour.ToString("00"), System.DateTime.Now.Minute.ToString("00"), System.DateTime.Now.Second.ToString("00"), i.ToString(), ".", arrTmp1[arrTmp1.Length - 1] };
             string newfn = string.Concat(arrTmp2);
             Request.Files[i].SaveAs(Server.MapPath(Request.QueryString.Get("cif") + "/" + newfn));
         }
