@@ -1,19 +1,16 @@
 namespace ASP
 {
-    // Types
     public class sites3_poteststartheader_aspx : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
     {
-        // Fields
         private static bool __initialized;
         private static object __fileDependencies;
         
-        // Properties
         protected System.Web.Profile.DefaultProfile Profile 
         { [System.Diagnostics.DebuggerNonUserCode]
             get { return ((System.Web.Profile.DefaultProfile)(this.Context.Profile)); }
         }
         
-        protected override System.Boolean SupportAutoEvents 
+        protected override bool SupportAutoEvents 
         { get { return false; }  }
         
         protected global_asax ApplicationInstance 
@@ -21,7 +18,6 @@ namespace ASP
             get { return ((global_asax)(this.Context.ApplicationInstance)); }
         }
         
-        // Methods
         [System.Diagnostics.DebuggerNonUserCode]
         public sites3_poteststartheader_aspx()
         { 
@@ -29,9 +25,9 @@ namespace ASP
             if ((sites3_poteststartheader_aspx.__initialized == false))
             { 
                 sites3_poteststartheader_aspx.__stringResource = this.ReadStringResource();
-                System.String[] fileDependencies = new System.String[1];
+                string[] fileDependencies = new string[1];
                 fileDependencies[0] = "~/Sites3/POTestStartHeader.aspx";
-                sites3_poteststartheader_aspx.__fileDependencies = (object)this.GetWrappedFileDependencies(fileDependencies);
+                sites3_poteststartheader_aspx.__fileDependencies = this.GetWrappedFileDependencies(fileDependencies);
                 sites3_poteststartheader_aspx.__initialized = true;
             } 
             this.Server.ScriptTimeout = 30000000;
@@ -358,35 +354,26 @@ db.CloseConn();
             base.ProcessRequest(context);
         }
 
-        #region Fields
-
         private static object __stringResource;
-
-        #endregion 
     }
     
-    // Types
     public class sites3_processimagesupload_aspx : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
     {
-        // Fields
         private static bool __initialized;
         private static object __fileDependencies;
         
-        // Properties
         protected System.Web.Profile.DefaultProfile Profile 
         { [System.Diagnostics.DebuggerNonUserCode]
             get { return ((System.Web.Profile.DefaultProfile)(this.Context.Profile)); }
         }
         
-        protected override System.Boolean SupportAutoEvents 
+        protected override bool SupportAutoEvents 
         { get { return false; }  }
         
         protected global_asax ApplicationInstance 
         { [System.Diagnostics.DebuggerNonUserCode]
             get { return ((global_asax)(this.Context.ApplicationInstance)); }
         }
-        
-        // Methods
         
         [System.Diagnostics.DebuggerNonUserCode]
         public sites3_processimagesupload_aspx()
@@ -395,9 +382,9 @@ db.CloseConn();
             if ((sites3_processimagesupload_aspx.__initialized == false))
             { 
                 sites3_processimagesupload_aspx.__stringResource = this.ReadStringResource();
-                System.String[] fileDependencies = new System.String[1];
+                string[] fileDependencies = new string[1];
                 fileDependencies[0] = "~/Sites3/processimagesupload.aspx";
-                sites3_processimagesupload_aspx.__fileDependencies = (object)this.GetWrappedFileDependencies(fileDependencies);
+                sites3_processimagesupload_aspx.__fileDependencies = this.GetWrappedFileDependencies(fileDependencies);
                 sites3_processimagesupload_aspx.__initialized = true;
             } 
             this.Server.ScriptTimeout = 30000000;
@@ -436,10 +423,9 @@ int i = 0;
 for (i = 0; i < Request.Files.Count; i++) {
     if (Request.Files[i].ContentLength > 0) {
         string filename = Request.Files[i].FileName;
-        string[] arrTmp1 = filename.Split((new char[]{ '.' }), System.StringSplitOptions.RemoveEmptyEntries);
-        if ("png,gif,bmp,jpg,jpeg".IndexOf((arrTmp1[arrTmp1.Length - 1]).ToLower()) >= 0) {
-            string[] arrTmp2 = new string[]{ System.DateTime.Now.Year.ToString(), System.DateTime.Now.Month.ToString("00"), System.DateTime.Now.Day.ToString("00"), System.DateTime.Now.Hour.ToString("00"), System.DateTime.Now.Minute.ToString("00"), System.DateTime.Now.Second.ToString("00"), i.ToString(), ".", arrTmp1[arrTmp1.Length - 1] };
-            string newfn = string.Concat(arrTmp2);
+        string[] nameParts = filename.Split(new char[]{ '.' }, System.StringSplitOptions.RemoveEmptyEntries);
+        if ("png,gif,bmp,jpg,jpeg".IndexOf(nameParts[nameParts.Length - 1].ToLower()) >= 0) {
+            string newfn = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString("00") + System.DateTime.Now.Day.ToString("00") + System.DateTime.Now.Hour.ToString("00") + System.DateTime.Now.Minute.ToString("00") + System.DateTime.Now.Second.ToString("00") + i.ToString() + "." + nameParts[nameParts.Length - 1];
             Request.Files[i].SaveAs(Server.MapPath(Request.QueryString.Get("cif") + "/" + newfn));
         }
     }
@@ -469,33 +455,25 @@ Response.Redirect("/admin/ftb.imagegallery.aspx?rif=" + Request.QueryString.Get(
             base.ProcessRequest(context);
         }
 
-        #region Fields
-
         private static object __stringResource;
-
-        #endregion 
     }
 }
 namespace __ASP
 {
-    // Types
-    
     internal class FastObjectFactory_app_web_dmc74mfb
     {
-        // Methods
-        
         private FastObjectFactory_app_web_dmc74mfb()
         {
         }
         
-        private static System.Object Create_ASP_sites3_processimagesupload_aspx()
+        private static object Create_ASP_sites3_processimagesupload_aspx()
         { 
-            return (object)(new ASP.sites3_processimagesupload_aspx());
+            return new ASP.sites3_processimagesupload_aspx();
         }
         
-        private static System.Object Create_ASP_sites3_poteststartheader_aspx()
+        private static object Create_ASP_sites3_poteststartheader_aspx()
         { 
-            return (object)(new ASP.sites3_poteststartheader_aspx());
+            return new ASP.sites3_poteststartheader_aspx();
         }
     }
 }
