@@ -52,8 +52,7 @@ namespace ASP {
         [global::System.Diagnostics.DebuggerNonUserCode()]
         private void @__BuildControlTree(global::ASP.sites3_matchingtest_aspx @__ctrl) {
             this.InitializeCulture();
-            global::System.Web.UI.RenderMethod @__renderMethod1 = new global::System.Web.UI.RenderMethod(this.@__Render__control1);
-            @__ctrl.SetRenderMethodDelegate(@__renderMethod1);
+            @__ctrl.SetRenderMethodDelegate(new global::System.Web.UI.RenderMethod(this.@__Render__control1));
         }
         
         private void @__Render__control1(global::System.Web.UI.HtmlTextWriter @__w, global::System.Web.UI.Control parameterContainer) {
@@ -272,8 +271,8 @@ if (customSBHeader != "0") {
 	customHeader = customHeader.Replace("{CHUCVU}", std_jobTitle.ToUpper());
 	customHeader = customHeader.Replace("{cathi}", pbt_Name);
 	customHeader = customHeader.Replace("{CATHI}", pbt_Name.ToUpper());
-	customHeader = customHeader.Replace("{phongthi}", test_room.ToString());
-	customHeader = customHeader.Replace("{ngaythi}", pbt_date.ToString());
+	customHeader = customHeader.Replace("{phongthi}", test_room);
+	customHeader = customHeader.Replace("{ngaythi}", pbt_date);
 	customHeader = customHeader.Replace("{buoithi}", pbt_session);
 	customHeader = customHeader.Replace("{BUOITHI}", pbt_session.ToUpper());
 	customHeader = customHeader.Replace("{monthi}", subj_name);
@@ -341,7 +340,7 @@ string ch;
 string ans, mark;
 string s2;
 int j;
-string live_lesson_tqID, question_solution;
+string answer_key, tester_answer;
 
 while (cpos < sl_ans) {
 	ch = answerString.Substring(cpos, 1);
@@ -372,17 +371,17 @@ while (cpos < sl_ans) {
 		}
 
 	} else if (ch == "F") {
-		live_lesson_tqID = "";
+		answer_key = "";
 		ch = answerString.Substring(cpos, 1);
 		cpos++;
 		while (ch != "}") {
 			ch = answerString.Substring(cpos, 1);
 			cpos++;
-			live_lesson_tqID = live_lesson_tqID + ch;
+			answer_key = answer_key + ch;
 		}
-		live_lesson_tqID = live_lesson_tqID.Substring(0, live_lesson_tqID.Length - 1);
-		live_lesson_tqID = live_lesson_tqID.ToLower();
-		question_solution = "";
+		answer_key = answer_key.Substring(0, answer_key.Length - 1);
+		answer_key = answer_key.ToLower();
+		tester_answer = "";
 		bool correct_answer = false;
 		ans = answerOfTester.Substring(apos, 1);
 		apos++;
@@ -392,14 +391,14 @@ while (cpos < sl_ans) {
 			while (ans != "}") {
 				ans = answerOfTester.Substring(apos, 1);
 				apos++;
-				question_solution = question_solution + ans;
+				tester_answer = tester_answer + ans;
 			}
-			question_solution = question_solution.Substring(0, question_solution.Length - 1);
-			question_solution = question_solution.ToLower().Trim();
+			tester_answer = tester_answer.Substring(0, tester_answer.Length - 1);
+			tester_answer = tester_answer.ToLower().Trim();
 
-			string[] all_answers = System.Text.RegularExpressions.Regex.Split(live_lesson_tqID, ";");
+			string[] all_answers = System.Text.RegularExpressions.Regex.Split(answer_key, ";");
 			foreach (string temp in all_answers) {
-				if (temp.Trim() == question_solution) {
+				if (temp.Trim() == tester_answer) {
 					correct_answer = true;
 					break;
 				}
@@ -423,25 +422,25 @@ while (cpos < sl_ans) {
 		if (isLecturer) {
 			Response.Write("<tr>");
 			Response.Write("<td align=\"center\">" + num.ToString() + "</td>");
-			Response.Write("<td align=\"center\">" + encoder.Encode(live_lesson_tqID) + "</td>");
+			Response.Write("<td align=\"center\">" + encoder.Encode(answer_key) + "</td>");
 			Response.Write("<td align=\"center\">" + question_mark + "</td>");
-			Response.Write("<td align=\"center\">" + (question_solution == "" ? "-" : encoder.Encode(question_solution)) + "</td>");
+			Response.Write("<td align=\"center\">" + (tester_answer == "" ? "-" : encoder.Encode(tester_answer)) + "</td>");
 			Response.Write("<td align=\"center\">" + (correct_answer ? question_mark : "0") + "</td>");
 			Response.Write("</tr>");
 		} else {
-			Response.Write(num.ToString() + ". " + (question_solution == "" ? "-" : encoder.Encode(question_solution)) + " &nbsp;&nbsp;&nbsp;&nbsp;&nbsp;");
+			Response.Write(num.ToString() + ". " + (tester_answer == "" ? "-" : encoder.Encode(tester_answer)) + " &nbsp;&nbsp;&nbsp;&nbsp;&nbsp;");
 		}
 	} else if ((ch == "T") || (ch == "V")) {
-		live_lesson_tqID = "";
+		answer_key = "";
 		ch = answerString.Substring(cpos, 1);
 		cpos++;
 		while (ch != "}") {
 			ch = answerString.Substring(cpos, 1);
 			cpos++;
-			live_lesson_tqID = live_lesson_tqID + ch;
+			answer_key = answer_key + ch;
 		}
-		live_lesson_tqID = live_lesson_tqID.Substring(0, live_lesson_tqID.Length - 1);
-		question_solution = "";
+		answer_key = answer_key.Substring(0, answer_key.Length - 1);
+		tester_answer = "";
 		ans = answerOfTester.Substring(apos, 1);
 		apos++;
 		if ((ans == "T") || (ans == "V")) {
@@ -450,9 +449,9 @@ while (cpos < sl_ans) {
 			while (ans != "}") {
 				ans = answerOfTester.Substring(apos, 1);
 				apos++;
-				question_solution = question_solution + ans;
+				tester_answer = tester_answer + ans;
 			}
-			question_solution = question_solution.Substring(0, question_solution.Length - 1);
+			tester_answer = tester_answer.Substring(0, tester_answer.Length - 1);
 		}
 
 		string question_mark = "";
@@ -468,8 +467,8 @@ while (cpos < sl_ans) {
 		question_mark = question_mark.Substring(0, question_mark.Length - 1);
 		max_mark += int.Parse(question_mark);
 		string scored = "0";
-		if (question_solution != "" && int.TryParse(question_solution, out tempInt)) {
-			rs = dbConn.OpenRS("select ta_scored from  ThesisAnswer where pbt_id = " + pbt_id + " and std_id = " + std_id + " and question_sn = " + question_solution);
+		if (tester_answer != "" && int.TryParse(tester_answer, out tempInt)) {
+			rs = dbConn.OpenRS("select ta_scored from  ThesisAnswer where pbt_id = " + pbt_id + " and std_id = " + std_id + " and question_sn = " + tester_answer);
 			if (rs != null && rs.Rows.Count > 0 && rs.Rows[0]["ta_scored"] != null && rs.Rows[0]["ta_scored"].ToString() != "") {
 				scored = rs.Rows[0]["ta_scored"].ToString();
 				grade_mark += double.Parse(scored);
@@ -481,13 +480,13 @@ while (cpos < sl_ans) {
 		if (isLecturer) {
 			Response.Write("<tr>");
 			Response.Write("<td align=\"center\">" + num.ToString() + "</td>");
-			Response.Write("<td align=\"center\">" + live_lesson_tqID + "</td>");
+			Response.Write("<td align=\"center\">" + answer_key + "</td>");
 			Response.Write("<td align=\"center\">" + question_mark + "</td>");
-			Response.Write("<td align=\"center\">" + (question_solution == "" ? "-" : question_solution) + "</td>");
+			Response.Write("<td align=\"center\">" + (tester_answer == "" ? "-" : tester_answer) + "</td>");
 			Response.Write("<td align=\"center\">" + scored + "</td>");
 			Response.Write("</tr>");
 		} else {
-			Response.Write(num.ToString() + ". " + (question_solution == "" ? "-" : question_solution) + " &nbsp;&nbsp;&nbsp;&nbsp;&nbsp;");
+			Response.Write(num.ToString() + ". " + (tester_answer == "" ? "-" : tester_answer) + " &nbsp;&nbsp;&nbsp;&nbsp;&nbsp;");
 		}
 	} else if (ch == "M") {
 		ch = answerString.Substring(cpos, 1);
@@ -502,7 +501,7 @@ while (cpos < sl_ans) {
 		string[] answer = t.Split(',');
 		int matching_length = answer.Length;
 
-		string bar = "";
+		string mark_list = "";
 		mark = markString.Substring(mpos, 1);
 		mpos++;
 		mark = markString.Substring(mpos, 1);
@@ -510,10 +509,10 @@ while (cpos < sl_ans) {
 		while (mark.CompareTo("}") != 0) {
 			mark = markString.Substring(mpos, 1);
 			mpos++;
-			if (mark.CompareTo("}") != 0) bar = bar + mark;
+			if (mark.CompareTo("}") != 0) mark_list = mark_list + mark;
 		}
 
-		string[] mark_arr = bar.Split(',');
+		string[] mark_arr = mark_list.Split(',');
 		max_mark += int.Parse(mark_arr[matching_length - 1]);
 		int kq = -1;
 		string m_t = "";
@@ -540,7 +539,7 @@ while (cpos < sl_ans) {
 			Response.Write("<tr>");
 			Response.Write("<td align=\"center\">" + num.ToString() + "</td>");
 			Response.Write("<td align=\"center\">" + t + "</td>");
-			Response.Write("<td align=\"center\">" + bar + "</td>");
+			Response.Write("<td align=\"center\">" + mark_list + "</td>");
 			Response.Write("<td align=\"center\">" + (m_t == "" ? "-" : m_t) + "</td>");
 			Response.Write("<td align=\"center\">" + (kq >= 0 ? mark_arr[kq] : "0") + "</td>");
 			Response.Write("</tr>");
@@ -578,7 +577,6 @@ fmk = fmk.Replace("b", (Math.Round(gr_m * 4 / max_m, 2)).ToString());
 fmk = fmk.Replace("c", (Math.Round(gr_m * 10 / max_m, 2)).ToString());
 fmk = fmk.Replace("d", (Math.Round(gr_m * 100 / max_m, 2)).ToString());
 fmk = fmk.Replace("e", (Math.Round(gr_m * 1000 / max_m, 0)).ToString());
-string t_fmk;
 string[] fmark;
 string[] arr;
 fmark = System.Text.RegularExpressions.Regex.Split(fmk, ";");
@@ -605,8 +603,7 @@ string xtype;
 xtype = "";
 if (subj_catrule != "" && tt_s_mk != "-") {
 	gr_m = double.Parse(tt_s_mk);
-	t_fmk = subj_catrule;
-	arr = System.Text.RegularExpressions.Regex.Split(t_fmk, ";");
+	arr = System.Text.RegularExpressions.Regex.Split(subj_catrule, ";");
 	for (int f = 0; f < arr.Length - 1; f++) {
 		fmark = System.Text.RegularExpressions.Regex.Split(arr[f], ":");
 
@@ -650,8 +647,8 @@ if (customSBFooter != "0") {
 	customFooter = customFooter.Replace("{CHUCVU}", std_jobTitle.ToUpper());
 	customFooter = customFooter.Replace("{cathi}", pbt_Name);
 	customFooter = customFooter.Replace("{CATHI}", pbt_Name.ToUpper());
-	customFooter = customFooter.Replace("{phongthi}", test_room.ToString());
-	customFooter = customFooter.Replace("{ngaythi}", pbt_date.ToString());
+	customFooter = customFooter.Replace("{phongthi}", test_room);
+	customFooter = customFooter.Replace("{ngaythi}", pbt_date);
 	customFooter = customFooter.Replace("{buoithi}", pbt_session);
 	customFooter = customFooter.Replace("{BUOITHI}", pbt_session.ToUpper());
 	customFooter = customFooter.Replace("{diemgoc}", grade_mark.ToString());
@@ -715,8 +712,8 @@ if (customTSHeader != "0") {
 	customHeader = customHeader.Replace("{CHUCVU}", std_jobTitle.ToUpper());
 	customHeader = customHeader.Replace("{cathi}", pbt_Name);
 	customHeader = customHeader.Replace("{CATHI}", pbt_Name.ToUpper());
-	customHeader = customHeader.Replace("{phongthi}", test_room.ToString());
-	customHeader = customHeader.Replace("{ngaythi}", pbt_date.ToString());
+	customHeader = customHeader.Replace("{phongthi}", test_room);
+	customHeader = customHeader.Replace("{ngaythi}", pbt_date);
 	customHeader = customHeader.Replace("{buoithi}", pbt_session);
 	customHeader = customHeader.Replace("{BUOITHI}", pbt_session.ToUpper());
 	customHeader = customHeader.Replace("{monthi}", subj_name);
@@ -806,8 +803,6 @@ if (rs.Rows.Count > 0) {
 	time_left = int.Parse(rs.Rows[0]["time_left"].ToString());
 	tq_id = rs.Rows[0]["pb_TQID"].ToString();
 	if (rs.Rows[0]["n_login"].ToString() != "") int_val = int.Parse(rs.Rows[0]["n_login"].ToString());
-	string test_part_id = rs.Rows[0]["test_part_id"].ToString();
-	string test_part_time_left = rs.Rows[0]["test_part_time_left"].ToString();
 	rs.Clear();
 	rs.Dispose();
 } else {
@@ -854,7 +849,7 @@ string[] x_answer = new string[6];
 
 cursor = 0;
 int pos1 = 1234, pos2 = pos1;
-live_lesson_tqID = "-1";
+string rf_id = "-1";
 
 System.Data.DataTable rs_f;
 System.Data.DataTable rs3;
@@ -904,20 +899,20 @@ for (rfg_number = 0; rfg_number < rs_f.Rows.Count; rfg_number++) {
 
 		}
 		sec_pos++;
-		live_lesson_tqID = rs_f.Rows[rfg_number]["rf_id"].ToString();
+		rf_id = rs_f.Rows[rfg_number]["rf_id"].ToString();
 
 
 @__w.Write("\r\n                <script type=\"text/javascript\">\r\n\t\t\t\t\t\tsec_part[sec_c][1]++; //phan moi\r\n\t\t\t\t\t\tsec_part[sec_c][sec_part[sec_c][1]+1] = ");
- @__w.Write(live_lesson_tqID); 
+ @__w.Write(rf_id); 
 @__w.Write(";\r\n\t\t\t\t</script>\r\n\t\t\t\t<span  id=\"rf_");
- @__w.Write(live_lesson_tqID); 
+ @__w.Write(rf_id); 
 @__w.Write("_title\" style=\"font-weight:bold; color:#0000ff;\">\r\n\t\t\t\t\t");
  @__w.Write(encoder.Encode(rs_f.Rows[rfg_number]["rf_title"].ToString().ToUpper())); 
 @__w.Write("\r\n\t\t\t\t</span>\t\t\t    \r\n\t\t\t\t");
 
 		//hien thi tieu de
 		Response.Write("<br/>"); //&nbsp;
-		Response.Write("<div id=\"rf_" + live_lesson_tqID + "\">");
+		Response.Write("<div id=\"rf_" + rf_id + "\">");
 		for (section_number = -1; section_number < rs3.Rows.Count; section_number++) {
 			if (section_number == -1) {
 
@@ -945,7 +940,7 @@ for (rfg_number = 0; rfg_number < rs_f.Rows.Count; rfg_number++) {
 					if (rs3.Rows[section_number]["qgroup_img"].ToString().Length > 0) {
 
 @__w.Write("\r\n\t\t\t\t\t\t\t<iframe name=\"rf_");
- @__w.Write(live_lesson_tqID); 
+ @__w.Write(rf_id); 
 @__w.Write("_media\" scrolling=\"no\" frameborder=\"0\" width=\"430px\" height=\"360px\" src=\"MediaWelcome.aspx?filename=");
  @__w.Write(rs3.Rows[section_number]["qgroup_img"]); 
 @__w.Write("&play_once=0\"></iframe>\r\n\t\t\t\t\t\t");
@@ -995,7 +990,7 @@ for (rfg_number = 0; rfg_number < rs_f.Rows.Count; rfg_number++) {
 @__w.Write("\"><b>Câu ");
  @__w.Write(cursor); 
 @__w.Write(".</b></span><input type=\"hidden\" name=\"question_group\" value=\"rf_");
- @__w.Write(live_lesson_tqID); 
+ @__w.Write(rf_id); 
 @__w.Write("\"/></td>\r\n\t\t\t\t\t\t\t\t\t\t\t<td  valign=\"top\">\r\n\t\t\t\t\t\t\t\t\t\t\t\t");
  @__w.Write(rs.Rows[i]["question_problem"].ToString().Replace("&nbsp;", "").Trim().CompareTo("-") != 0 ? "" + rs.Rows[i]["question_problem"].ToString() + "" : "");
 @__w.Write("\r\n\t\t\t\t\t\t\t\t\t\t\t</td>\r\n\t\t\t\t\t\t\t\t\t\t  </tr><tr> \r\n\t\t\t\t\t\t\t\t\t\t\t<td valign=\"top\" align=\"center\">\r\n\t\t\t\t\t\t\t\t\t\t\t<label id=\"label");
@@ -1046,7 +1041,7 @@ for (rfg_number = 0; rfg_number < rs_f.Rows.Count; rfg_number++) {
 						Response.Write("<tr>");
 						Response.Write("<td valign=\"top\" width=\"65\">");
 						Response.Write("<span id=\"qlink" + cursor.ToString() + "\"><b><span name=\"questionlabel\"></span> " + cursor.ToString() + ".</b></span>");
-						Response.Write("<input type=\"hidden\" name=\"question_group\" value=\"rf_" + live_lesson_tqID + "\"/>");
+						Response.Write("<input type=\"hidden\" name=\"question_group\" value=\"rf_" + rf_id + "\"/>");
 						Response.Write("</td>");
 						Response.Write("<td  valign=\"top\">");
 						Response.Write(rs.Rows[i]["question_problem"]);
@@ -1067,13 +1062,11 @@ for (rfg_number = 0; rfg_number < rs_f.Rows.Count; rfg_number++) {
 						}
 						Response.Write("</td></tr>");
 					} else {
-						string hereitis = x_answer[1];
-						string[] x_parts = hereitis.Split(new string[] { "#####" }, StringSplitOptions.None);
+						string[] x_parts = x_answer[1].Split(new string[] { "#####" }, StringSplitOptions.None);
 						int question_numOfRows = int.Parse(x_answer[2]);
 						int question_numOfColumns = int.Parse(x_answer[3]);
 
-						string xxxxx = rs.Rows[i]["permutation"].ToString();
-						string[] permutationArray = xxxxx.Split(new string[] { "," }, StringSplitOptions.None);
+						string[] permutationArray = rs.Rows[i]["permutation"].ToString().Split(new string[] { "," }, StringSplitOptions.None);
 
 						int scan = question_numOfRows + question_numOfColumns;
 
@@ -1082,7 +1075,7 @@ for (rfg_number = 0; rfg_number < rs_f.Rows.Count; rfg_number++) {
 @__w.Write("\"><b>Câu ");
  @__w.Write(cursor); 
 @__w.Write(".</b></span><input type=\"hidden\" name=\"question_group\" value=\"rf_");
- @__w.Write(live_lesson_tqID); 
+ @__w.Write(rf_id); 
 @__w.Write("\"/></td>\r\n\t\t\t\t\t\t\t\t\t<td  valign=\"top\"> ");
  @__w.Write(x_parts[0]);
 @__w.Write("</td>\r\n\t\t\t\t\t\t\t\t</tr>\r\n\t\t\t\t\t\t\t\t<tr>\r\n\t\t\t\t\t\t\t\t\t<td style=\"padding-left:55px\" colspan=\"2\">\r\n\t\t\t\t\t\t\t\t\t\t<table style=\"border-collapse:collapse;\" id=\"catq");
@@ -1235,8 +1228,8 @@ if (customTSFooter != "0") {
 	customFooter = customFooter.Replace("{CHUCVU}", std_jobTitle.ToUpper());
 	customFooter = customFooter.Replace("{cathi}", pbt_Name);
 	customFooter = customFooter.Replace("{CATHI}", pbt_Name.ToUpper());
-	customFooter = customFooter.Replace("{phongthi}", test_room.ToString());
-	customFooter = customFooter.Replace("{ngaythi}", pbt_date.ToString());
+	customFooter = customFooter.Replace("{phongthi}", test_room);
+	customFooter = customFooter.Replace("{ngaythi}", pbt_date);
 	customFooter = customFooter.Replace("{buoithi}", pbt_session);
 	customFooter = customFooter.Replace("{BUOITHI}", pbt_session.ToUpper());
 	customFooter = customFooter.Replace("{diemgoc}", grade_mark.ToString());
@@ -1298,21 +1291,21 @@ Response.Write("<br/>&nbsp;</div>");
 
 Response.Write("<script type=\"text/javascript\">");
 
-int total_matching_length = 0;
+int question_number = 0;
 
 
 while (answerOfTester.Length > 0) {
 	ans = answerOfTester.Substring(0, 1);
 	answerOfTester = answerOfTester.Substring(1);
 	if (ans.CompareTo("-") == 0) {
-		total_matching_length++;
+		question_number++;
 	} else if ((ans.CompareTo("A") == 0) || (ans.CompareTo("B") == 0) || (ans.CompareTo("C") == 0) || (ans.CompareTo("D") == 0)) {
-		total_matching_length++;
+		question_number++;
 
-		Response.Write("SelectAnswer(" + total_matching_length.ToString() + ",'" + ans + "');");
+		Response.Write("SelectAnswer(" + question_number.ToString() + ",'" + ans + "');");
 
 	} else if (ans.CompareTo("F") == 0) {
-		total_matching_length++;
+		question_number++;
 		s2 = ans;
 		while (ans.CompareTo("}") != 0) {
 			ans = answerOfTester.Substring(0, 1);
@@ -1322,16 +1315,16 @@ while (answerOfTester.Length > 0) {
 
 
 
-		Response.Write("document.getElementById(\"a" + total_matching_length.ToString() + "_precedence\").innerHTML = \"X\";");
-		Response.Write("document.getElementById(\"a" + total_matching_length.ToString() + "\").value = \"" + System.Web.HttpUtility.JavaScriptStringEncode(s2) + "\";");
-		Response.Write("document.getElementById(\"a" + total_matching_length.ToString() + "\").style.display = \"none\";");
+		Response.Write("document.getElementById(\"a" + question_number.ToString() + "_precedence\").innerHTML = \"X\";");
+		Response.Write("document.getElementById(\"a" + question_number.ToString() + "\").value = \"" + System.Web.HttpUtility.JavaScriptStringEncode(s2) + "\";");
+		Response.Write("document.getElementById(\"a" + question_number.ToString() + "\").style.display = \"none\";");
 
-		Response.Write("document.getElementById(\"shortAnswer" + total_matching_length.ToString() + "\").value = \"" + System.Web.HttpUtility.JavaScriptStringEncode(s2.Substring(2, s2.Length - 3)) + "\";");
-		Response.Write("document.getElementById(\"shortAnswer" + total_matching_length.ToString() + "\").style.background=\"#fffd00\";");
+		Response.Write("document.getElementById(\"shortAnswer" + question_number.ToString() + "\").value = \"" + System.Web.HttpUtility.JavaScriptStringEncode(s2.Substring(2, s2.Length - 3)) + "\";");
+		Response.Write("document.getElementById(\"shortAnswer" + question_number.ToString() + "\").style.background=\"#fffd00\";");
 
 
 	} else if (ans.CompareTo("T") == 0) {
-		total_matching_length++;
+		question_number++;
 		s2 = ans;
 		while (ans.CompareTo("}") != 0) {
 			ans = answerOfTester.Substring(0, 1);
@@ -1341,17 +1334,17 @@ while (answerOfTester.Length > 0) {
 
 
 
-		Response.Write("document.getElementById(\"a" + total_matching_length.ToString() + "\").value = \"" + s2 
+		Response.Write("document.getElementById(\"a" + question_number.ToString() + "\").value = \"" + s2 
             + "\";");
-		rs3 = dbConn.OpenRS("select ta_textAnswer from  ThesisAnswer where pbt_id = " + pbt_id + " and std_id = " + std_id + " and question_sn =" + total_matching_length.ToString());
+		rs3 = dbConn.OpenRS("select ta_textAnswer from  ThesisAnswer where pbt_id = " + pbt_id + " and std_id = " + std_id + " and question_sn =" + question_number.ToString());
 		if (rs3.Rows.Count > 0) {
-			Response.Write("document.getElementById(\"textanswer" + total_matching_length.ToString() + "\").innerHTML = \"" + encoder.Encode(rs3.Rows[0]["ta_textAnswer"].ToString()).Replace("{jaldelor}","<br/>") + "\";");
-			Response.Write("document.getElementById(\"textanswer" + total_matching_length.ToString() + "\").style.background=\"#fffd00\";");
+			Response.Write("document.getElementById(\"textanswer" + question_number.ToString() + "\").innerHTML = \"" + encoder.Encode(rs3.Rows[0]["ta_textAnswer"].ToString()).Replace("{jaldelor}","<br/>") + "\";");
+			Response.Write("document.getElementById(\"textanswer" + question_number.ToString() + "\").style.background=\"#fffd00\";");
 		}
 		rs3.Clear();
 		rs3.Dispose();
 	} else if (ans.CompareTo("V") == 0) {
-		total_matching_length++;
+		question_number++;
 		s2 = ans;
 		while (ans.CompareTo("}") != 0) {
 			ans = answerOfTester.Substring(0, 1);
@@ -1361,9 +1354,9 @@ while (answerOfTester.Length > 0) {
 
 
 
-		Response.Write("document.getElementById(\"a" + total_matching_length.ToString() + "\").value = \"" + s2 + "\";");
+		Response.Write("document.getElementById(\"a" + question_number.ToString() + "\").value = \"" + s2 + "\";");
 	} else if (ans.CompareTo("M") == 0) {
-		total_matching_length++;
+		question_number++;
 		s2 = ans;
 		while (ans.CompareTo("}") != 0) {
 			ans = answerOfTester.Substring(0, 1);
@@ -1375,19 +1368,19 @@ while (answerOfTester.Length > 0) {
 		Response.Write("</script>");
 
 @__w.Write("\r\n\t\t\t\t    <script type=\"text/javascript\">\r\n\t\t\t\t\t\tdocument.getElementById(\"a");
- @__w.Write(total_matching_length); 
+ @__w.Write(question_number); 
 @__w.Write("\").value = \"");
  @__w.Write(s2); 
 @__w.Write("\";\r\n\t\t\t\t\t\tmytbl = document.getElementById(\"catq");
- @__w.Write(total_matching_length); 
+ @__w.Write(question_number); 
 @__w.Write("\");\r\n\t\t\t\t\t\tif (mytbl) {\r\n\t\t\t\t\t\t\tmysas = \"");
  @__w.Write(s2); 
 
 this.WriteUTF8ResourceString(@__w, 101168, 265, true);
- @__w.Write(total_matching_length); 
+ @__w.Write(question_number); 
 
 this.WriteUTF8ResourceString(@__w, 101433, 737, true);
- @__w.Write(total_matching_length); 
+ @__w.Write(question_number); 
 
 @__w.Write("_\"+(vvv-1)); \r\n\t\t\t\t\t\t\t\t\t\tif (mysel) {\r\n\t\t\t\t\t\t\t\t\t\t    mysel.selectedIndex = kkk+1;\r\n\t\t\t\t\t\t\t\t\t\t    mysel.style.background=\"#fffd00\";\r\n\t\t\t\t\t\t\t\t\t\t}\r\n\t\t\t\t\t\t\t\t\t}\r\n\t\t\t\t\t\t\t\t}\r\n\t\t\t\t\t\t\t}\r\n\t\t\t\t\t\t}\r\n\t\t\t\t\t\t</script>\r\n\t\t\t\t");
 
