@@ -202,4 +202,3 @@ __w.Write(" </body></html>");
         }
     }
 }
-#pragma warning restore 1591

@@ -177,9 +177,9 @@ this.WriteUTF8ResourceString(@__w, 58481, 259, false);
         #line hidden
         
         #line 61 "D:\Dropbox\Dropbox\Projects\JaldeLor_iTest\Sites3\POTestRoomSettingsPrintView.aspx"
-string baseUrl = System.Web.HttpContext.Current.Request.Url.AbsoluteUri;
+string pageUrl = System.Web.HttpContext.Current.Request.Url.AbsoluteUri;
                
-                   string baseUrl2 = System.Text.RegularExpressions.Regex.Split(baseUrl, "/Sites3/POTestRoomSettingsPrintView\\.aspx", System.Text.RegularExpressions.RegexOptions.IgnoreCase)[0]; 
+                   string baseUrl = System.Text.RegularExpressions.Regex.Split(pageUrl, "/Sites3/POTestRoomSettingsPrintView\\.aspx", System.Text.RegularExpressions.RegexOptions.IgnoreCase)[0]; 
                
 
         #line default
@@ -297,7 +297,7 @@ string baseUrl = System.Web.HttpContext.Current.Request.Url.AbsoluteUri;
         #line hidden
         
         #line 80 "D:\Dropbox\Dropbox\Projects\JaldeLor_iTest\Sites3\POTestRoomSettingsPrintView.aspx"
-@__w.Write(baseUrl2);
+@__w.Write(baseUrl);
 
         
         #line default
@@ -311,7 +311,7 @@ string baseUrl = System.Web.HttpContext.Current.Request.Url.AbsoluteUri;
         #line hidden
         
         #line 83 "D:\Dropbox\Dropbox\Projects\JaldeLor_iTest\Sites3\POTestRoomSettingsPrintView.aspx"
-@__w.Write(baseUrl2);
+@__w.Write(baseUrl);
 
         
         #line default

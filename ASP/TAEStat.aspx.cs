@@ -540,4 +540,3 @@ __w.Write("\r\n");
         }
     }
 }
-#pragma warning restore 1591
