@@ -84,10 +84,7 @@ namespace Tests
             Directory.Delete(Root, true);
         }
     }
-}
 
-namespace Tests
-{
     /// <summary>The site with no licence granted, as it ships.</summary>
     public class UnlicensedSite : Site
     {
@@ -99,10 +96,7 @@ namespace Tests
     {
         public MarksShownSite() : base(true, "showMarkToTester=1") { }
     }
-}
 
-namespace Tests
-{
     /// <summary>The site with the question-bank manager's tabs and buttons.</summary>
     public class QbManagerSite : Site
     {
